@@ -138,6 +138,11 @@ namespace BarrelCombat.GameObjects
                     Position = vector;
                     PreviousPosition = vector;
                     Velocity = new Vector2(0, -900.0f);
+                    // The rope fell on while the kid was down; it comes back with the kid.
+                    NinjaRope.Chain.MoveAllTo(vector);
+                    NinjaRope.Chain.SetVelocity(Velocity);
+                    NinjaRope.Hook.Position = vector;
+                    NinjaRope.Hook.Velocity = Velocity;
                     
                     IsDead = false;
                     IsEnabled = true;

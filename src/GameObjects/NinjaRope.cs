@@ -67,9 +67,9 @@ namespace BarrelCombat.GameObjects
 
         public void Shoot()
         {
-            // Shoot assumes GetNearestPoint finds a target; with none, the normalize below would
-            // use a null TargetPoint.
+            // With no hook point in reach the shot does nothing.
             TargetPoint =  Kid.Scene.HookPoints.GetNearestPoint(Kid, Kid.Velocity, Chain.TotalLength);
+            if (TargetPoint == null) return;
             // The rope starts 20 units from the kid toward the target, one link length, so it does
             // not begin inside the kid.
             Vector2 kidPosition = Kid.Position + Vector2.Normalize(TargetPoint.Position - Kid.Position) * 20;
@@ -154,6 +154,7 @@ namespace BarrelCombat.GameObjects
 
         public void Draw(PrimitiveBatch primitiveBatch)
         {
+            Chain.Draw(primitiveBatch);
         }
 
         public void Draw(SpriteBatch spriteBatch)

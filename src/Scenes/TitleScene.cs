@@ -108,9 +108,12 @@ namespace BarrelCombat.Scenes
         public override void Initialize()
         {
             // The cue is kept so it can be stopped when the battle starts; the other scenes leave
-            // it playing.
+            // it playing. It plays only when the settings have music on.
             _cue = Game.SoundManager.GetCue("BollerOp");
-            _cue.Play();
+            if (Game.AudioSettings.IsMusicEnabled)
+            {
+                _cue.Play();
+            }
         }
 
         public override void Update(GameTime gameTime)
