@@ -19,6 +19,10 @@ namespace Bismuth.Framework
     /// </summary>
     public class XmlContentManager
     {
+        // A serializer made with a root attribute is not cached by .NET and generates a new
+        // assembly each time, so one is kept for each type and element name.
+        private static readonly Dictionary<(Type, string), XmlSerializer> Serializers = new Dictionary<(Type, string), XmlSerializer>();
+
         private readonly ContentManager _content;
         private readonly List<Type> _types;
 
@@ -54,7 +58,11 @@ namespace Bismuth.Framework
                 throw new ContentLoadException("Asset '" + assetName + "' in " + path + " is of an unknown type " + element.Name.LocalName);
             }
 
-            var serializer = new XmlSerializer(type, new XmlRootAttribute(element.Name.LocalName));
+            var key = (type, element.Name.LocalName);
+            if (!Serializers.TryGetValue(key, out XmlSerializer serializer))
+            {
+                serializer = Serializers[key] = new XmlSerializer(type, new XmlRootAttribute(element.Name.LocalName));
+            }
             var asset = (XmlAsset)serializer.Deserialize(element.CreateReader());
             return (T)asset.Load(this);
         }
