@@ -5,14 +5,14 @@ using System.Xml.Serialization;
 namespace BarrelCombat.Assets
 {
     /// <summary>
-    /// Read from an "Arena" XML element. A null list throws in the foreach.
+    /// Read from an "Arena" XML element. A list element left out reads as an empty list.
     /// </summary>
     [XmlType("Arena")]
     public class ArenaAsset : Bismuth.Framework.XmlAsset
     {
-        public List<DoodadAsset> Doodads { get; set; }
-        public List<BarrelAsset> Barrels { get; set; }
-        public List<ChandelierAsset> Chandeliers { get; set; }
+        public List<DoodadAsset> Doodads { get; set; } = new List<DoodadAsset>();
+        public List<BarrelAsset> Barrels { get; set; } = new List<BarrelAsset>();
+        public List<ChandelierAsset> Chandeliers { get; set; } = new List<ChandelierAsset>();
 
         public override object Load(Bismuth.Framework.XmlContentManager content)
         {

@@ -149,13 +149,13 @@ namespace BarrelCombat.GameObjects
             {
                 foreach (var band in _bands)
                 {
-                    var origin = new Vector2(Texture.Width, Texture.Height) * 0.5f;
+                    var origin = new Vector2(BarrelBandTexture.Width, BarrelBandTexture.Height) * 0.5f;
                     spriteBatch.Draw(BarrelBandTexture, band.Position, null, Color.White, band.Rotation, origin, 0.3f, SpriteEffects.None, 1.0f);
                 }
 
                 foreach (var board in _boards)
                 {
-                    var origin = new Vector2(Texture.Width, Texture.Height) * 0.5f;
+                    var origin = new Vector2(BoardTexture.Width, BoardTexture.Height) * 0.5f;
                     spriteBatch.Draw(BoardTexture, board.Position, null, Color.White, board.Rotation,
                         origin, 0.3f, SpriteEffects.None, 1.0f);
                 }

@@ -42,6 +42,7 @@ namespace BarrelCombat.SceneTransitions
             if (SceneChangeCounter < 0)
             {
                 IsFinished = true;
+                PixelTexture.Dispose();
             }
         }
 

@@ -145,7 +145,7 @@ namespace BarrelCombat.Scenes
 
                 if (SelectedMenuItem == 2)
                 {
-                    Game.HelpScene.Initialize();
+                    Game.CreditsScene.Initialize();
                     SceneManager.ChangeScene("CreditsScene", new FadeSceneTransition(Game));
                 }
 
