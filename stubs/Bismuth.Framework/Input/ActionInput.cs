@@ -16,6 +16,7 @@ namespace Bismuth.Framework.Input
     {
         private static KeyboardState _keyboard, _previousKeyboard;
         private static GamePadState[] _gamePads = new GamePadState[4], _previousGamePads = new GamePadState[4];
+        private static readonly Buttons[] AllButtons = Enum.GetValues<Buttons>();
 
         [XmlAttribute]
         public Keys[] Keys { get; set; } = new Keys[0];
@@ -54,7 +55,7 @@ namespace Bismuth.Framework.Input
 
         private bool IsDown(KeyboardState keyboard, GamePadState gamePad)
         {
-            return Keys.Any(keyboard.IsKeyDown) || Enum.GetValues<Buttons>().Any(b => b != 0 && Buttons.HasFlag(b) && gamePad.IsButtonDown(b));
+            return Keys.Any(keyboard.IsKeyDown) || AllButtons.Any(b => b != 0 && Buttons.HasFlag(b) && gamePad.IsButtonDown(b));
         }
     }
 }
