@@ -20,8 +20,8 @@ namespace BarrelCombat.GameObjects
         public PlayerInput Input { get; set; }
         public NinjaRope NinjaRope { get; private set; }
         public BattleScene Scene { get; private set; }
-        public Texture2D Texture1 { get; set; }
-        public Texture2D Texture2 { get; set; }
+        public Texture2D HookedTexture { get; set; }
+        public Texture2D FlyingTexture { get; set; }
         public Color Color { get; set; }
         public ParticleEmitter ParticleEmitter { get; set; }
         public float SpawnCounter { get; set; }
@@ -133,15 +133,15 @@ namespace BarrelCombat.GameObjects
                 if (Input.ShootNinjaRope.IsPressedOnce)
                 {
                     // Respawns at x 100 or 1180 and y 900, launched upward.
-                    var vector = new Vector2((_random.Next(2) == 0 ? 100 : 1180), 900);
+                    var spawnPosition = new Vector2((_random.Next(2) == 0 ? 100 : 1180), 900);
 
-                    Position = vector;
-                    PreviousPosition = vector;
+                    Position = spawnPosition;
+                    PreviousPosition = spawnPosition;
                     Velocity = new Vector2(0, -900.0f);
                     // The rope fell on while the kid was down; it comes back with the kid.
-                    NinjaRope.Chain.MoveAllTo(vector);
+                    NinjaRope.Chain.MoveAllTo(spawnPosition);
                     NinjaRope.Chain.SetVelocity(Velocity);
-                    NinjaRope.Hook.Position = vector;
+                    NinjaRope.Hook.Position = spawnPosition;
                     NinjaRope.Hook.Velocity = Velocity;
                     
                     IsDead = false;
@@ -200,14 +200,14 @@ namespace BarrelCombat.GameObjects
 
                 if (NinjaRope.IsHooked)
                 {
-                    var origin1 = new Vector2(Texture1.Width, Texture1.Height) * 0.5f;
-                    spriteBatch.Draw(Texture1, Position, null, Color.White, Rotation, origin1, 1.0f,
+                    var origin = new Vector2(HookedTexture.Width, HookedTexture.Height) * 0.5f;
+                    spriteBatch.Draw(HookedTexture, Position, null, Color.White, Rotation, origin, 1.0f,
                         SpriteEffects.None, 1.0f);
                 }
                 else
                 {
-                    var origin2 = new Vector2(Texture2.Width, Texture2.Height) * 0.5f;
-                    spriteBatch.Draw(Texture2, Position, null, Color.White, Rotation, origin2, 1.0f,
+                    var origin = new Vector2(FlyingTexture.Width, FlyingTexture.Height) * 0.5f;
+                    spriteBatch.Draw(FlyingTexture, Position, null, Color.White, Rotation, origin, 1.0f,
                         SpriteEffects.None, 1.0f);
                 }
             }

@@ -86,7 +86,7 @@ namespace BarrelCombat.Scenes
 
         private Kid CreateKid(PlayerInput input, Color color, float x)
         {
-            var kid = new Kid(this) { Input = input, Color = color, Texture1 = _kidHookedTexture, Texture2 = _kidFlyingTexture };
+            var kid = new Kid(this) { Input = input, Color = color, HookedTexture = _kidHookedTexture, FlyingTexture = _kidFlyingTexture };
             // Starts as if fallen, so the help sprite shows until the player presses shoot.
             kid.Position = new Vector2(x, 1100);
             kid.IsDead = true;
