@@ -16,7 +16,7 @@ namespace BarrelCombat.GameObjects
     {
         public static Texture2D RopeTexture1 { get; set; }
         public static Texture2D RopeTexture2 { get; set; }
-        public static Texture2D RopeTexture3 { get; set; }
+        public static Texture2D RopeKnotTexture { get; set; }
         public static Texture2D HookTexture { get; set; }
 		
         public Chain Chain { get; set; }
@@ -72,13 +72,13 @@ namespace BarrelCombat.GameObjects
             if (TargetPoint == null) return;
             // The rope starts 20 units from the kid toward the target, one link length, so it does
             // not begin inside the kid.
-            Vector2 kidPosition = Kid.Position + Vector2.Normalize(TargetPoint.Position - Kid.Position) * 20;
+            Vector2 ropeStart = Kid.Position + Vector2.Normalize(TargetPoint.Position - Kid.Position) * 20;
             // All points collapse onto one spot and share the kid's velocity, so the rope unrolls
             // from the kid as the hook flies.
-            Chain.MoveAllTo(kidPosition);
+            Chain.MoveAllTo(ropeStart);
             Chain.SetVelocity(Kid.Velocity);
-            Hook.Position = kidPosition;
-            Hook.PreviousPosition = kidPosition;
+            Hook.Position = ropeStart;
+            Hook.PreviousPosition = ropeStart;
 
             Kid.Scene.Game.SoundManager.GetCue("Rebskydesafsted").Play();
         }
@@ -100,8 +100,8 @@ namespace BarrelCombat.GameObjects
             if(TargetPoint != null)
             {
                 IsVisible = true;
-                Vector2 vec = (Kid.Position - Hook.Position);
-                float distanceToKidSquare = vec.LengthSquared();
+                Vector2 hookToKid = Kid.Position - Hook.Position;
+                float distanceToKidSquare = hookToKid.LengthSquared();
                 float chainLength = Chain.TotalLength;
 
                 // If the hook gets farther than the full rope length (200 units squared, 40000),
@@ -193,9 +193,9 @@ namespace BarrelCombat.GameObjects
 
         private void DrawPoint(SpriteBatch spriteBatch, PhysicsObject point, int index)
         {
-            Vector2 pointPosiiton = point.Position;
-            Vector2 left = Chain.Points[index -1].Position - pointPosiiton;
-            Vector2 right = Chain.Points[index + 1].Position - pointPosiiton;
+            Vector2 pointPosition = point.Position;
+            Vector2 left = Chain.Points[index -1].Position - pointPosition;
+            Vector2 right = Chain.Points[index + 1].Position - pointPosition;
 
             Vector2 leftToRight = left - right;
             float rot = (float)Math.Atan2(leftToRight.Y, leftToRight.X);
@@ -203,13 +203,12 @@ namespace BarrelCombat.GameObjects
             // link textures.
             rot += (index % 2 == 0) ? MathHelper.Pi / 2 : -MathHelper.Pi / 2;
 
-            Vector2 origin = new Vector2(RopeTexture3.Width, RopeTexture3.Height) * 0.5f;
-            spriteBatch.Draw(RopeTexture3, pointPosiiton, null, Kid.Color, rot, origin, 0.5f, SpriteEffects.None, 1.0f);
+            Vector2 origin = new Vector2(RopeKnotTexture.Width, RopeKnotTexture.Height) * 0.5f;
+            spriteBatch.Draw(RopeKnotTexture, pointPosition, null, Kid.Color, rot, origin, 0.5f, SpriteEffects.None, 1.0f);
         }
 
         private void DrawLink(SpriteBatch spriteBatch, Link link, Texture2D texture)
         {
-            int offset = 0;
             Vector2 origin = new Vector2(texture.Width, texture.Height) * 0.5f;
             Vector2 pos = (link.A.Position + link.B.Position) * 0.5f;
             Vector2 diff = link.B.Position - link.A.Position;
@@ -217,7 +216,7 @@ namespace BarrelCombat.GameObjects
 
             // Width stays at half size while length stretches to the link: a 20-unit link with a
             // 40-pixel texture gets Y scale 0.5.
-            Vector2 scale = new Vector2(0.5f, diff.Length() / (texture.Height - (2 * offset)));
+            Vector2 scale = new Vector2(0.5f, diff.Length() / texture.Height);
 
             spriteBatch.Draw(texture, pos, null, Kid.Color, rot, origin, scale, SpriteEffects.None, 0.0f);
         }

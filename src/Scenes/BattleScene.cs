@@ -55,7 +55,7 @@ namespace BarrelCombat.Scenes
             Kid.HelpTexture = Game.Content.Load<Texture2D>("Textures/PressShoot");
             NinjaRope.RopeTexture1 = Game.Content.Load<Texture2D>("Textures/Rope1");
             NinjaRope.RopeTexture2 = Game.Content.Load<Texture2D>("Textures/Rope2");
-            NinjaRope.RopeTexture3 = Game.Content.Load<Texture2D>("Textures/RopeKnot");
+            NinjaRope.RopeKnotTexture = Game.Content.Load<Texture2D>("Textures/RopeKnot");
             NinjaRope.HookTexture = Game.Content.Load<Texture2D>("Textures/Hook");
             _scoreFont = Game.Content.Load<SpriteFont>("Fonts/Score");
             _primitiveBatch = new PrimitiveBatch(Game.GraphicsDevice, Game.ResolutionManager.GetVirtualViewport());
