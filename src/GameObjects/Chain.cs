@@ -36,8 +36,8 @@ namespace BarrelCombat.GameObjects
             _linkDistance = linkDistance;
             _pointMass = pointMass;
 
-            // A chain of n links has n + 1 points, laid out straight downward from the origin 20
-            // apart.
+            // A chain of n links has n + 1 points, laid out straight downward from the origin
+            // linkDistance apart.
             for (int i = 0; i < linkCount + 1; ++i)
             {
                 Points.Add(CreatePoint(i, linkDistance, pointMass));
@@ -52,13 +52,13 @@ namespace BarrelCombat.GameObjects
             Last = Points[Points.Count - 1];
         }
 
-        private PhysicsObject CreatePoint(int count, float linkDistnace, float pointMass)
+        private PhysicsObject CreatePoint(int index, float linkDistance, float pointMass)
         {
             PhysicsObject point = new PhysicsObject();
             point.Mass = pointMass;
             point.Shape = new CircleShape(8.0f);
             point.ComputeMomentOfInertia();
-            point.Position = new Vector2(0, count * linkDistnace); 
+            point.Position = new Vector2(0, index * linkDistance); 
             return point;
         }
 
