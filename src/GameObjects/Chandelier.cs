@@ -62,8 +62,7 @@ namespace BarrelCombat.GameObjects
 
         private Link CreateLink(PhysicsObject pointA, PhysicsObject pointB)
         {
-            Link link = new Link(pointA, pointB);
-            return link;
+            return new Link(pointA, pointB);
         }
 
         /// <summary>
@@ -139,8 +138,7 @@ namespace BarrelCombat.GameObjects
         public override object Load(XmlContentManager content)
         {
             Chandelier chandelier = new Chandelier();
-            // Mass and shape must be set before ComputeMomentOfInertia, which presumably depends
-            // on them.
+            // Mass and shape must be set before ComputeMomentOfInertia, which depends on them.
             chandelier.Mass = 40.0f;
             chandelier.Shape = new CircleShape(30.0f);
             chandelier.ComputeMomentOfInertia();

@@ -22,8 +22,8 @@ namespace BarrelCombat.Scenes
         public override void LoadContent()
         {
             Background = Game.Content.Load<Texture2D>("Textures/CreditScreen");
-            // The XML loader is given both MenuInput and SceneInput, presumably so either type can
-            // be deserialized from the shared input file; only SceneInput is read here.
+            // The XML loader is given both MenuInput and SceneInput, the input file's menu and
+            // scene entries; only SceneInput is read here.
             XmlContentManager xmlContent = new XmlContentManager(Game.Content, typeof(MenuInput), typeof(SceneInput));
             Input = xmlContent.Load<SceneInput>("Input/Input", "SceneInput");
         }
