@@ -28,10 +28,10 @@ namespace BarrelCombat.Collision
             var r = circleA.Radius + circleB.Radius;
 
             var delta = objectB.Position - objectA.Position;
-            var length = delta.LengthSquared();
+            var distanceSquared = delta.LengthSquared();
 
             // Compares squared distances, so no square root is needed here.
-            if (length < r * r)
+            if (distanceSquared < r * r)
             {
                 // If OnColliding returns true, the response is skipped and so is OnCollision.
                 if (OnColliding(objectA, objectB))
@@ -53,22 +53,20 @@ namespace BarrelCombat.Collision
                     // centres.
                     if (objectB.IsFixed)
                     {
-                        var D = objectB.Position - objectA.Position;
-                        var P1 = (Vector2.Dot(objectA.Velocity, D) / delta.LengthSquared()) * D;
+                        var P1 = (Vector2.Dot(objectA.Velocity, delta) / delta.LengthSquared()) * delta;
                         var m = objectA.Mass + objectB.Mass;
                         var P1final = P1 * ((objectA.Mass - (objectB.Mass * objectB.Elasticity)) / m);
                         objectA.Velocity = objectA.Velocity + (P1final - P1);
                     }
                     else
                     {
-                        var D = objectB.Position - objectA.Position;
-                        var P1 = (Vector2.Dot(objectA.Velocity, D) / D.LengthSquared()) * D;
-                        var P2 = (Vector2.Dot(objectB.Velocity, D) / D.LengthSquared()) * D;
+                        var P1 = (Vector2.Dot(objectA.Velocity, delta) / delta.LengthSquared()) * delta;
+                        var P2 = (Vector2.Dot(objectB.Velocity, delta) / delta.LengthSquared()) * delta;
                         var m = objectA.Mass + objectB.Mass;
                         var P1final = P1 * ((objectA.Mass - (objectB.Mass * objectB.Elasticity)) / m) +
-                                     P2 * (((objectB.Mass + (objectB.Mass * objectB.Elasticity))) / m);
+                                     P2 * ((objectB.Mass + (objectB.Mass * objectB.Elasticity)) / m);
                         var P2final = P2 * ((objectB.Mass - (objectA.Mass * objectA.Elasticity)) / m) +
-                                     P1 * (((objectA.Mass + (objectA.Mass * objectA.Elasticity))) / m);
+                                     P1 * ((objectA.Mass + (objectA.Mass * objectA.Elasticity)) / m);
                         // When both can move, the velocity changes are applied as forces at half
                         // strength.
                         objectA.ApplyForce((P1final - P1) * 0.5f);
