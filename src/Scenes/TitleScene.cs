@@ -27,14 +27,14 @@ namespace BarrelCombat.Scenes
         /// Hand positions, one per board, indexed by SelectedMenuItem, so this needs exactly four
         /// entries in the same order as the boards.
         /// </summary>
-        public Vector2[] Items = new[] { new Vector2(350, 200), new Vector2(350, 290), new Vector2(350, 380), new Vector2(350, 470) };
+        public Vector2[] HandPositions = new[] { new Vector2(350, 200), new Vector2(350, 290), new Vector2(350, 380), new Vector2(350, 470) };
         public MenuItem StartMenuItem;
         public MenuItem HelpMenuItem;
         public MenuItem CreditsMenuItem;
         public MenuItem ExitMenuItem;
         /// <summary>
-        /// Kept in 0..3 by the wrap at the end of Update; Draw uses it to index Items, so it must
-        /// never leave that range.
+        /// Kept in 0..3 by the wrap at the end of Update; Draw uses it to index HandPositions, so it
+        /// must never leave that range.
         /// </summary>
         public int SelectedMenuItem;
         private Cue _cue;
@@ -125,8 +125,8 @@ namespace BarrelCombat.Scenes
             {
                 Game.SoundManager.GetCue("Spawn").Play();
 
-                // These values must match the order of the boards and of Items: 0 start, 1
-                // introduction, 2 credits, 3 exit.
+                // These values must match the order of the boards and of HandPositions: 0 start,
+                // 1 introduction, 2 credits, 3 exit.
                 if (SelectedMenuItem == 0)
                 {
 
@@ -197,7 +197,7 @@ namespace BarrelCombat.Scenes
             CreditsMenuItem.Draw(Game.SpriteBatch);
             ExitMenuItem.Draw(Game.SpriteBatch);
 
-            Game.SpriteBatch.Draw(Hand, Items[SelectedMenuItem], Color.White);
+            Game.SpriteBatch.Draw(Hand, HandPositions[SelectedMenuItem], Color.White);
             // Centres the title across the screen: half the virtual width minus half the texture
             // width, 4 units down from the top.
             Game.SpriteBatch.Draw(Title, new Vector2(Game.ResolutionManager.GetVirtualViewport().Width * 0.5f, 4) - new Vector2(Title.Width * 0.5f, 0), Color.White);
