@@ -7,9 +7,5 @@ namespace BarrelCombat.GameObjects
     /// </summary>
     public class Hook : PhysicsObject
     {
-        public Hook()
-        {
-
-        }
     }
 }
