@@ -213,9 +213,10 @@ namespace BarrelCombat.GameObjects
             }
             else if (IsDead)
             {
-                // While dead, the help sprite is drawn bottom-anchored at y 720 under the last X.
+                // While dead, the help sprite is drawn bottom-anchored at the screen's foot under the
+                // last X.
                 var origin = new Vector2(HelpTexture.Width * 0.5f, HelpTexture.Height);
-                spriteBatch.Draw(HelpTexture, new Vector2(Position.X, 720.0f), null, Color.White, 0.0f, origin, 1.0f,
+                spriteBatch.Draw(HelpTexture, new Vector2(Position.X, Scene.Game.ResolutionManager.GetVirtualViewport().Height), null, Color.White, 0.0f, origin, 1.0f,
                         SpriteEffects.None, 1.0f);
             }
         }

@@ -75,8 +75,8 @@ namespace BarrelCombat.SceneTransitions
 
             Game.SpriteBatch.Begin(SpriteSortMode.Immediate, null, null, null, null, null, Game.ResolutionManager.TransformMatrix);
             // Alpha follows sin(pi * counter / time): 0 at both ends and 1 at the midpoint, giving
-            // fade out then fade in over a 1280 by 720 screen.
-            Game.SpriteBatch.Draw(PixelTexture, new Rectangle(0, 0, 1280, 720), null, new Color(0, 0, 0, (float)Math.Sin(MathHelper.Pi * SceneChangeCounter / SceneChangeTime)), 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
+            // fade out then fade in over the whole virtual screen.
+            Game.SpriteBatch.Draw(PixelTexture, Game.ResolutionManager.GetVirtualViewport().Bounds, null, new Color(0, 0, 0, (float)Math.Sin(MathHelper.Pi * SceneChangeCounter / SceneChangeTime)), 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
             Game.SpriteBatch.End();
         }
     }
